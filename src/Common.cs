@@ -9,7 +9,8 @@ public class Common
         {
             // The preserve-object-references flag keeps shared references and cycles intact in the
             // clone.
-            var serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(T), null, int.MaxValue, false, true, null);
+            var settings = new System.Runtime.Serialization.DataContractSerializerSettings { MaxItemsInObjectGraph = int.MaxValue, PreserveObjectReferences = true };
+            var serializer = new System.Runtime.Serialization.DataContractSerializer(typeof(T), settings);
             serializer.WriteObject(ms, obj);
             ms.Position = 0;
 
