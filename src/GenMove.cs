@@ -77,6 +77,9 @@ public class GenMove : MonoBehaviour
         {
             Board newBoard = board.Copy();
             newBoard.Play(item.Row, item.Column, newBoard.CurrentTurn);
+            // Hands the turn over, as Engine.NextTurn does, so the next level plays the opponent.
+            newBoard.CurrentTurn = newBoard.GetOpponent(newBoard.CurrentTurn);
+            newBoard.FindLegal();
             max = Math.Max(max, MinVal(newBoard, level + 1));
             newBoard = null;
         }
@@ -98,6 +101,8 @@ public class GenMove : MonoBehaviour
         {
             Board newBoard = board.Copy();
             newBoard.Play(item.Row, item.Column, newBoard.CurrentTurn);
+            newBoard.CurrentTurn = newBoard.GetOpponent(newBoard.CurrentTurn);
+            newBoard.FindLegal();
             min = Math.Min(min, MaxVal(newBoard, level + 1));
             newBoard = null;
         }
@@ -114,6 +119,8 @@ public class GenMove : MonoBehaviour
         {
             Board newBoard = board.Copy();
             newBoard.Play(item.Row, item.Column, Board.BLACK);
+            newBoard.CurrentTurn = newBoard.GetOpponent(newBoard.CurrentTurn);
+            newBoard.FindLegal();
 
             int obj = MinVal(newBoard, 0);
 
@@ -139,6 +146,8 @@ public class GenMove : MonoBehaviour
         {
             Board newBoard = board.Copy();
             newBoard.Play(item.Row, item.Column, Board.WHITE);
+            newBoard.CurrentTurn = newBoard.GetOpponent(newBoard.CurrentTurn);
+            newBoard.FindLegal();
 
             int obj = MaxVal(newBoard, 0);
 
