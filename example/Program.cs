@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    public const string USAGE = "usage: debug | quit";
+    public const string USAGE = "usage: tap R C | undo | debug | quit";
 
     // Assets: made outside the scene, so the prefab originals never run.
     private static Sprite[] spritePieces;
@@ -57,10 +57,29 @@ public static class Program
     public static bool Command(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string command = (words.Length > 0) ? words[0] : "";
+        BoardView view = BoardView.INSTANCE;
+        int row = -1, column = -1;
 
-        if (words.Length == 1 && words[0] == "debug")
+        if (command == "debug" && words.Length == 1)
         {
             GameDebug.PrintBoard(Engine.Current.Board);
+        }
+        else if (command == "tap" && words.Length == 3 && int.TryParse(words[1], out row) && int.TryParse(words[2], out column) && row >= 0 && row < Board.SIZE && column >= 0 && column < Board.SIZE)
+        {
+            // A click on the square, as the engine sends it.
+            foreach (Piece item in view.gameObject.GetComponentsInChildren<Piece>())
+            {
+                if (item.Row == row && item.Column == column)
+                {
+                    item.gameObject.SendMessage("OnMouseDown");
+                }
+            }
+        }
+        else if (command == "undo" && words.Length == 1)
+        {
+            // The board's Undo button.
+            view.gameObject.SendMessage("Undo");
         }
         else
         {

@@ -43,6 +43,143 @@ public class GameTests
         Assert.Contains("AD interstitial requested", output.ToString());
     }
 
+    private string[] Run(string line)
+    {
+        Assert.True(Program.Command(line));
+        return Program.Screen().Split('\n');
+    }
+
+    // Sets a position, X black and O white, with black to move.
+    private static Board Position(Board board, params string[] rows)
+    {
+        board.Init();
+        board.Blacks.Clear();
+        board.Whites.Clear();
+
+        for (int r = 0; r < Board.SIZE; r++)
+        {
+            for (int c = 0; c < Board.SIZE; c++)
+            {
+                char square = (r < rows.Length) ? rows[r][c] : '.';
+                board.Pieces[r, c] = Board.EMPTY;
+
+                if (square == 'X')
+                {
+                    board.Pieces[r, c] = Board.BLACK;
+                    board.Blacks.Add(new Point(r, c));
+                }
+                else if (square == 'O')
+                {
+                    board.Pieces[r, c] = Board.WHITE;
+                    board.Whites.Add(new Point(r, c));
+                }
+            }
+        }
+
+        board.FindLegal();
+        return board;
+    }
+
+    [Fact]
+    public void TapPlaysALegalMoveAndRefusesAnIllegalOne()
+    {
+        string[] start = Start();
+        string black = start[1].Split(' ')[1];
+
+        string[] screen = Run("tap 2 3");
+        Assert.Equal("PLAYER 2 TURN", screen[0]);
+        Assert.StartsWith("BLACK " + black + " 4  WHITE", screen[1]);
+        Assert.EndsWith(" 1", screen[1]);
+        Assert.Equal("..+" + black + "+...", screen[4]);
+        Assert.Equal("..." + black + black + "...", screen[5]);
+        Assert.Equal("MARKER 2 3", screen[10]);
+        Assert.Contains("SOUND black", output.ToString());
+
+        Assert.Equal(screen, Run("tap 0 0"));
+        Assert.Contains("SOUND illegal", output.ToString());
+        Assert.False(Program.Command("tap 8 0"));
+        Assert.False(Program.Command("tap 1"));
+    }
+
+    [Fact]
+    public void ComputerPlaysTheSavedSide()
+    {
+        PlayerPrefs.SetInt("WHITE", 1);
+        Start();
+
+        string[] screen = Run("tap 2 3");
+        Assert.Equal("PLAYER 1 TURN", screen[0]);
+        Assert.Matches("^BLACK . 3  WHITE . 3$", screen[1]);
+        Assert.Contains("SOUND white", output.ToString());
+        Assert.All(BoardView.INSTANCE.Thinking.GetComponentsInChildren<Renderer>(), r => Assert.False(r.enabled));
+
+        PlayerPrefs.SetInt("WHITE", 0);
+        PlayerPrefs.SetInt("BLACK", 1);
+        screen = Start();
+        Assert.Equal("PLAYER 2 TURN", screen[0]);
+        Assert.Matches("^BLACK . 4  WHITE . 1$", screen[1]);
+    }
+
+    [Fact]
+    public void PassThenGameOver()
+    {
+        Start();
+        Position(Engine.Current.Board, "XO......", "........", "........", "........", "........", "........", "........", "......OX");
+        BoardView.INSTANCE.DrawBoard();
+
+        // White has no move after this, black still has one.
+        Assert.Equal("PASSED", Run("tap 0 2")[0]);
+        Assert.Contains("SOUND pass", output.ToString());
+
+        string[] screen = Run("tap 7 5");
+        Assert.Equal("PLAYER 1 WIN!", screen[0]);
+        Assert.Contains("SOUND gameover", output.ToString());
+        Assert.Contains("AD interstitial shown", output.ToString());
+        Assert.Equal(screen, Run("undo"));
+    }
+
+    [Fact]
+    public void UndoReturnsBeforeTheLastHumanMove()
+    {
+        PlayerPrefs.SetInt("WHITE", 1);
+        string[] start = Start();
+
+        Assert.Equal(start, Run("undo"));
+        Run("tap 2 3");
+        Assert.Equal(start, Run("undo"));
+    }
+
+    [Fact]
+    public void SearchGivesNoCorner()
+    {
+        Board board = Position(new Board(), "OOOO....", "XOXX...O", "..OOX.O.", "..OOOX..", "..XXO.X.", "...XXO..", "..XOOOO.", ".X.O.X..");
+
+        Point move = new GenMove(1).Next(board);
+        Assert.True(board.Play(move.Row, move.Column, Board.BLACK));
+        board.CurrentTurn = Board.WHITE;
+        board.FindLegal();
+
+        Assert.DoesNotContain(new Point(7, 0), board.Legals);
+        Assert.DoesNotContain(new Point(0, 7), board.Legals);
+        Assert.DoesNotContain(new Point(7, 7), board.Legals);
+    }
+
+    [Fact]
+    public void PlayFlipsEveryDirectionAndRefusesWrongMoves()
+    {
+        Board board = Position(new Board(), "X.X.X...", ".OOO....", "XO.OX...", ".OOO....", "X.X.X...");
+
+        Assert.False(board.Play(0, 0, Board.BLACK));
+        Assert.False(board.Play(2, 2, Board.WHITE));
+        Assert.False(board.Play(7, 7, Board.BLACK));
+        Assert.Equal(8, board.Whites.Count);
+
+        Assert.True(board.Play(2, 2, Board.BLACK));
+        Assert.Equal(8, board.Reverses.Count);
+        Assert.Empty(board.Whites);
+        Assert.Equal(17, board.Blacks.Count);
+    }
+
     [Fact]
     public void DebugPrintsTheBoard()
     {
