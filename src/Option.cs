@@ -22,11 +22,8 @@ public class Option : MonoBehaviour
         bot = PlayerPrefs.GetInt("BOT");
         Opponent.value = bot;
 
-        music = PlayerPrefs.GetFloat("MUSIC");
-        // GetFloat returns 0 for a missing key, so a first run starts at full volume; a saved
-        // volume of 0 also comes back as 1.
-        if(music == 0)
-            music = 1.0f;
+        // A first run, with no saved volume, starts at full volume; a saved 0 stays muted.
+        music = PlayerPrefs.GetFloat("MUSIC", 1.0f);
 
         Music.value = music;
         difficult = PlayerPrefs.GetFloat("DIFFICULT");
