@@ -2,13 +2,14 @@
 // then passes each typed command to the scripts, runs frames until nothing is pending and prints
 // the screen.
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 public static class Program
 {
-    public const string USAGE = "usage: tap R C | undo | debug | quit";
+    public const string USAGE = "usage: tap R C | undo | menu | opponent N | difficult F | music F | reset | exit | debug | quit";
 
     // Assets: made outside the scene, so the prefab originals never run.
     private static Sprite[] spritePieces;
@@ -59,7 +60,10 @@ public static class Program
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string command = (words.Length > 0) ? words[0] : "";
         BoardView view = BoardView.INSTANCE;
-        int row = -1, column = -1;
+        Option option = view.Option.GetComponent<Option>();
+        bool options = view.Option.gameObject.activeSelf;
+        int row = -1, column = -1, number = 0;
+        float value = 0;
 
         if (command == "debug" && words.Length == 1)
         {
@@ -80,6 +84,31 @@ public static class Program
         {
             // The board's Undo button.
             view.gameObject.SendMessage("Undo");
+        }
+        else if (command == "menu" && words.Length == 1)
+        {
+            // The board's Menu button.
+            view.gameObject.SendMessage("OnButtonMenu");
+        }
+        else if (options && command == "opponent" && words.Length == 2 && int.TryParse(words[1], out number))
+        {
+            option.Opponent.value = number;
+            option.OnOpponentChanged(number);
+        }
+        else if (options && command == "difficult" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+        {
+            option.Difficult.value = value;
+            option.OnDifficultChanged(value);
+        }
+        else if (options && command == "music" && words.Length == 2 && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+        {
+            option.Music.value = value;
+            option.OnMusicChanged(value);
+        }
+        else if (options && (command == "reset" || command == "exit") && words.Length == 1)
+        {
+            // The options' Reset and Exit buttons.
+            option.gameObject.SendMessage((command == "reset") ? "OnButtonReset" : "OnButtonExit");
         }
         else
         {

@@ -181,6 +181,54 @@ public class GameTests
     }
 
     [Fact]
+    public void ResetSavesTheOptionsAndStartsANewGame()
+    {
+        Start();
+        BoardView old = BoardView.INSTANCE;
+
+        Assert.Equal("OPPONENT 0  DIFFICULT 0  MUSIC 1", Run("menu")[0]);
+        Run("opponent 2");
+        Run("difficult 0.5");
+        Assert.Equal("PLAYER 1 TURN", Run("reset")[0]);
+
+        Assert.True(old == null);
+        Assert.NotSame(old, BoardView.INSTANCE);
+        Assert.Equal(new[] { 2, 0, 1 }, new[] { PlayerPrefs.GetInt("BOT"), PlayerPrefs.GetInt("BLACK"), PlayerPrefs.GetInt("WHITE") });
+        Assert.Equal(0.5f, PlayerPrefs.GetFloat("DIFFICULT"));
+        Assert.Equal(1f, PlayerPrefs.GetFloat("MUSIC"));
+        Assert.Matches("^BLACK . 3  WHITE . 3$", Run("tap 2 3")[1]);
+    }
+
+    [Fact]
+    public void ExitShowsTheSameBoardAndSavesNothing()
+    {
+        Start();
+        string[] board = Run("tap 2 3");
+
+        Assert.False(Program.Command("exit"));
+        Run("menu");
+        Run("opponent 1");
+        Run("music 0");
+        Assert.Equal("OPPONENT 1  DIFFICULT 0  MUSIC 0", Run("tap 2 2")[0]);
+        Assert.Equal(board, Run("exit"));
+        Assert.False(File.Exists(PlayerPrefs.FileName));
+    }
+
+    [Fact]
+    public void MutedMusicStaysMuted()
+    {
+        Start();
+        Run("menu");
+        Run("music 0");
+        Run("reset");
+
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal("OPPONENT 0  DIFFICULT 0  MUSIC 0", Run("menu")[0]);
+        Start();
+        Assert.Equal("OPPONENT 0  DIFFICULT 0  MUSIC 0", Run("menu")[0]);
+    }
+
+    [Fact]
     public void DebugPrintsTheBoard()
     {
         Start();
