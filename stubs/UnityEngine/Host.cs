@@ -16,7 +16,7 @@ namespace UnityEngine
     public static class Host
     {
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-        public const float FRAME = 1 / 60f;
+        private const float FRAME = 1 / 60f;
 
         internal static float time;
         internal static int frame;

@@ -84,7 +84,7 @@ namespace UnityEngine
 
         public bool activeSelf { get { return active; } }
 
-        public bool activeInHierarchy
+        internal bool activeInHierarchy
         {
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
         }
@@ -242,7 +242,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Vector3 position;
-        public Transform parent;
+        internal Transform parent;
         internal readonly List<Transform> children = new List<Transform>();
 
         public void SetParent(Transform parent)
