@@ -31,14 +31,20 @@ namespace UnityEngine
         /// </summary>
         public static void RunFrames()
         {
-            starting.RemoveAll(component => component.destroyed);
-            coroutines.RemoveAll(coroutine => coroutine.owner.destroyed);
-            invokes.RemoveAll(invocation => invocation.owner.destroyed);
-
-            while (starting.Exists(component => component.gameObject.activeInHierarchy) || coroutines.Count > 0 || invokes.Count > 0)
+            while (Pending())
             {
                 Frame();
             }
+        }
+
+        // Drops what belongs to destroyed objects or has ended, then tells whether anything waits.
+        private static bool Pending()
+        {
+            starting.RemoveAll(component => component.destroyed);
+            coroutines.RemoveAll(coroutine => coroutine.done || coroutine.owner.destroyed);
+            invokes.RemoveAll(invocation => invocation.owner.destroyed);
+
+            return starting.Exists(component => component.gameObject.activeInHierarchy) || coroutines.Count > 0 || invokes.Count > 0;
         }
 
         private static void Frame()
@@ -79,10 +85,6 @@ namespace UnityEngine
                     Call(invocation.owner, invocation.methodName);
                 }
             }
-
-            starting.RemoveAll(component => component.destroyed);
-            coroutines.RemoveAll(coroutine => coroutine.done || coroutine.owner.destroyed);
-            invokes.RemoveAll(invocation => invocation.owner.destroyed);
         }
 
         internal static void Step(Coroutine coroutine)
