@@ -302,6 +302,11 @@ public class BoardView : MonoBehaviour
         if (Engine.Current.CanNext())
         {
             OnNextTurn();
+
+            if (IsBotTurn())
+            {
+                yield return StartCoroutine(BotPlay());
+            }
         }
         else
         {

@@ -118,6 +118,10 @@ public class GameTests
         screen = Start();
         Assert.Equal("PLAYER 2 TURN", screen[0]);
         Assert.Matches("^BLACK . 4  WHITE . 1$", screen[1]);
+
+        // With both sides saved as the computer, it plays the whole game.
+        PlayerPrefs.SetInt("WHITE", 1);
+        Assert.Matches("^(PLAYER . WIN|GAME DRAW)!$", Start()[0]);
     }
 
     [Fact]
