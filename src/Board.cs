@@ -42,7 +42,7 @@ public class Board
         {
             for (int j = 0; j < SIZE; j++)
             {
-                Pieces[i, j] = 0;
+                Pieces[i, j] = EMPTY;
             }
         }
 

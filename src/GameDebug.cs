@@ -16,7 +16,7 @@ public class GameDebug
                 msg += board.Pieces[r, c];
                 // Weights each square by its index r*8+c to give a single number that changes with
                 // the position, for comparing boards in the log.
-                sum += (board.Pieces[r, c] * (r * 8 + c));
+                sum += (board.Pieces[r, c] * (r * Board.SIZE + c));
             }
 
             msg += "|";

@@ -30,7 +30,7 @@ public class GenMove : MonoBehaviour
             {
                 black += 25;
             }
-            else if (value % 8 == 0 || value % 8 == 7 || value / 8 == 0 || value / 8 == 7)
+            else if (value % Board.SIZE == 0 || value % Board.SIZE == 7 || value / Board.SIZE == 0 || value / Board.SIZE == 7)
             {
                 black += 5;
             }
@@ -48,7 +48,7 @@ public class GenMove : MonoBehaviour
             {
                 eval += 25;
             }
-            else if (value % 8 == 0 || value % 8 == 7 || value / 8 == 0 || value / 8 == 7)
+            else if (value % Board.SIZE == 0 || value % Board.SIZE == 7 || value / Board.SIZE == 0 || value / Board.SIZE == 7)
             {
                 eval += 5;
             }
