@@ -13,12 +13,10 @@ public class GenMove : MonoBehaviour
 
     public int Eval(Board board)
     {
-        int eval = 0;
+        int white = 0;
         int black = 0;
-        var dBlacks = board.Blacks;
-        var dWhites = board.Whites;
 
-        foreach (Point p in dBlacks)
+        foreach (Point p in board.Blacks)
         {
             // Treated as the square index row*8+column; the checks below rely on that encoding,
             // e.g. 63 is the last corner.
@@ -40,33 +38,32 @@ public class GenMove : MonoBehaviour
             }
         }
 
-        foreach (Point p in dWhites)
+        foreach (Point p in board.Whites)
         {
             int value = p.GetHashCode();
 
             if (value == 0 || value == 7 || value == 56 || value == 63)
             {
-                eval += 25;
+                white += 25;
             }
             else if (value % Board.SIZE == 0 || value % Board.SIZE == 7 || value / Board.SIZE == 0 || value / Board.SIZE == 7)
             {
-                eval += 5;
+                white += 5;
             }
             else
             {
-                eval += 1;
+                white += 1;
             }
         }
 
-        return (black - eval);
+        return (black - white);
     }
 
     private int MaxVal(Board board, int level)
     {
         if (level == _difficult)
         {
-            int eval = Eval(board);
-            return eval;
+            return Eval(board);
         }
 
         int max = int.MinValue;
@@ -91,8 +88,7 @@ public class GenMove : MonoBehaviour
     {
         if (level == _difficult)
         {
-            int eval = Eval(board);
-            return eval;
+            return Eval(board);
         }
 
         int min = int.MaxValue;
@@ -195,7 +191,6 @@ public class GenMove : MonoBehaviour
 
     public Point Next(Board board)
     {
-        Point p = Gen(board, board.CurrentTurn);
-        return p;
+        return Gen(board, board.CurrentTurn);
     }
 }
