@@ -167,7 +167,7 @@ public class BoardView : MonoBehaviour
             for (int c = 0; c < Board.SIZE; c++)
             {
                 var position = GetPosition(r, c);
-                var go = (GameObject)Instantiate(Piece, position, Quaternion.identity);
+                var go = Instantiate(Piece, position, Quaternion.identity);
                 go.transform.SetParent(this.gameObject.transform);
                 go.GetComponent<Piece>().Row = r;
                 go.GetComponent<Piece>().Column = c;
